@@ -23,7 +23,7 @@ public class LevelManager : MonoBehaviour
 
     private int unlockedLevel = 1;
     private string saveFileFormat = ".json";
-    private Level level;
+    private Level level = new Level();
     private void Awake()
     {
         // Per-level files join this path, the level number and ".json", giving "Levels.json1.json"

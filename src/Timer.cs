@@ -34,7 +34,7 @@ public class Timer : MonoBehaviour
         timerStart = false;
         // Scenes matched by none of these names keep the maxTimer left over from the previous
         // scene.
-        if(SceneManager.GetActiveScene().name == "Level1")
+        if(SceneManager.GetActiveScene().name == "MainScene")
         {
             maxTimer = 120;
         }
