@@ -13,8 +13,7 @@ public static class Scenes
 {
     internal static readonly string[] buildList = { "TitleScene", "MainScene", "MainScene2", "MainScene3", "MainScene4",
         "MainScene5", "MainScene6", "ClearScene", "LevelSelector", "GameOverScene", "TimeOutScene" };
-    // An asset: the same mixer in every scene.
-    internal static readonly AudioMixer mixer = new AudioMixer();
+    internal static AudioMixer mixer;
     internal static bool opened;
 
     internal static void Build(string scene)
@@ -28,7 +27,7 @@ public static class Scenes
         switch(scene)
         {
             case "TitleScene":
-                Add<MainMenu>(new GameObject("MainMenu"), "mixer", mixer, "musicSlider", Add<Slider>(new GameObject("MusicSlider"), "value", 1f),
+                Add<MainMenu>(new GameObject("MainMenu"), "mixer", mixer = new AudioMixer(), "musicSlider", Add<Slider>(new GameObject("MusicSlider"), "value", 1f),
                     "SFXSlider", Add<Slider>(new GameObject("SFXSlider"), "value", 1f));
                 break;
             case "LevelSelector":
