@@ -37,7 +37,7 @@ public static class Program
     {
         string[] words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         float Number(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
-        bool known;
+        bool known = true;
         try
         {
             switch(words.FirstOrDefault() + "/" + words.Length)
@@ -45,14 +45,12 @@ public static class Program
                 case "click/3":
                     Input.mousePosition = new Vector3(Number(1), Number(2)) * Engine.pixelsPerUnit + new Vector3(Screen.width / 2f, Screen.height / 2f);
                     Input.button = 0;
-                    known = true;
                     break;
                 case "rclick/1":
                     Input.button = 1;
-                    known = true;
                     break;
                 case "key/1":
-                    known = Input.key = true;
+                    Input.key = true;
                     break;
                 case "press/2":
                 case "press/3":
@@ -69,7 +67,6 @@ public static class Program
                     {
                         Frame();
                     }
-                    known = true;
                     break;
                 case "quit/1":
                     Application.Quit();
