@@ -30,8 +30,8 @@ public class PauseManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Costs one life and plays the failure effect; rightAway kills the creature at once, otherwise
-    /// the drawn trails explode one by one before the reload.
+    /// Costs one life and plays the failure effect, or at zero lives opens GameOverScene; rightAway
+    /// kills the creature at once, otherwise the drawn trails explode one by one before the reload.
     /// </summary>
     public static void RestartGameRightAway(bool rightAway = false)
     {
@@ -41,10 +41,11 @@ public class PauseManager : MonoBehaviour
         return;
 
         isRestarting = true;
-        // At zero lives GameOverScene loads, but the rest still runs, so lifeCount drops to -1.
+        // At zero lives GameOverScene loads, and no life is lost or failure effect played.
         if(ScoreManager.lifeCount == 0)
         {
             SceneManager.LoadScene("GameOverScene");
+            return;
         }
         ScoreManager.lifeCount --;
         SoundManager.Instance.playMouse();

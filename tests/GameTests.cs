@@ -293,6 +293,7 @@ public class GameTests
         ScoreManager.lifeCount = 0;
         Run("click 0 8", "click 13 0");
         Until(() => Scene() == "GameOverScene");
+        Assert.Equal(0, ScoreManager.lifeCount);
         Run("key");
         Assert.Equal("GameOverScene", Scene());
         Run("wait 0.5", "key");
