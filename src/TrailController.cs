@@ -17,11 +17,11 @@ public class TrailController : MonoBehaviour
         }
         if(collision.CompareTag("Mouse"))
         {
-            foreach(GameObject i in connectedStars)
+            foreach(GameObject star in connectedStars)
             {
                 // Touching a link attached to the star being left or the target star is allowed
                 // when arriving or departing.
-                if(i == FindFirstObjectByType<Mouse>().destStar || i == FindFirstObjectByType<Mouse>().prevStar)
+                if(star == FindFirstObjectByType<Mouse>().destStar || star == FindFirstObjectByType<Mouse>().prevStar)
                 {
                     return;
                 }   
