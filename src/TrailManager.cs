@@ -53,7 +53,7 @@ public class TrailManager : MonoBehaviour
         for(int i = trailContainer.Count - 1; i >= 0; i--)
         {
             SoundManager.Instance.playGunPowder();
-            trailContainer[i].GetComponent<SpriteRenderer>().sprite = explodeSprite;
+            trailContainer[i].sprite = explodeSprite;
             yield return new WaitForSeconds(detonateSpeed); // 매 스프라이트마다 대기시간 설정
         }
         yield return new WaitForSeconds(0.5f);
@@ -76,7 +76,7 @@ public class TrailManager : MonoBehaviour
         for(int i = trailContainer.Count - 1; i >= 0; i--)
         {
             SoundManager.Instance.playGunPowder();
-            trailContainer[i].GetComponent<SpriteRenderer>().sprite = explodeSprite;
+            trailContainer[i].sprite = explodeSprite;
             yield return new WaitForSeconds(detonateSpeed); // 매 스프라이트마다 대기시간 설정
         }
         yield return new WaitForSeconds(0.5f);
