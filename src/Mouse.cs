@@ -205,7 +205,6 @@ public class Mouse : MonoBehaviour
     private float GetRotationAngle(Vector2 dir)
     {
         // 방향 벡터를 이용해 각도 계산
-        float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg - 90f;
-        return angle;
+        return Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg - 90f;
     }
 }
